@@ -147,8 +147,11 @@ namespace Autodesk.AutoCAD.Windows.Data
 				foreach (PropertyDescriptor property in this[0].GetProperties())
 				{
 					object value = property.GetValue(this[0]);
-					if (this.All(o => o.GetProperties()[property.Name] != null &&
-						Equals(o.GetProperties()[property.Name].GetValue(o), value)))
+					if (this.All(o =>
+					{
+						PropertyDescriptor same = o.GetProperties()[property.Name];
+						return same != null && Equals(same.GetValue(o), value);
+					}))
 						common[property.Name] = new ObjectProperty(property.Name, value);
 				}
 				return common;
